@@ -433,17 +433,14 @@ namespace SqlServer
             public void Send(Stream stream)
             {
                 byte[] data = _buffer.ToArray();
-                int max = PACKET_SIZE - 8;
-                for (int offset = 0, id = 1; offset < data.Length || offset == 0; offset += max, id++)
+                int offset = 0;
+                for (int id = 1; offset < data.Length || id == 1; id++)
                 {
-                    int length = Math.Min(max, data.Length - offset);
-                    bool last = offset + length >= data.Length;
+                    int length = Math.Min(PACKET_SIZE - 8, data.Length - offset);
+                    bool last = offset + length == data.Length;
                     stream.Write(new byte[] { 4, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)id, 0 }, 0, 8);
                     stream.Write(data, offset, length);
-                    if (last)
-                    {
-                        break;
-                    }
+                    offset += length;
                 }
             }
         }
