@@ -228,6 +228,7 @@ namespace VyrobniProcesy
                                     // pointed back here after a cancel.
                                     ReaderHelper.GetInstance().ResetReaders(sp_DataReceived);
                                     timeLabel.Text = Time.GetInstance(clockChange).ActTime.Hours.ToString("D2") + ":" + Time.GetInstance().ActTime.Minutes.ToString("D2");
+                                    startTimer();
                                 }
                                 else // proveden LOAD
                                 {

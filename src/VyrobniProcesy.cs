@@ -413,9 +413,9 @@ namespace VyrobniProcesy
 
         public static bool Connect()
         {
-            // A connection is opened only when none exists or the current one is closed; an open
-            // or broken connection is reused as is.
-            if (sConn == null || sConn.State == System.Data.ConnectionState.Closed)
+            // A connection is opened only when none exists or the current one is not open; an open
+            // connection is reused as is.
+            if (sConn == null || sConn.State != System.Data.ConnectionState.Open)
             {
                 try
                 {
@@ -431,8 +431,8 @@ namespace VyrobniProcesy
                 }
                 catch (Exception x)
                 {
-                    // Failures are reported to the worker and return false; callers in this class
-                    // ignore the result and run their command on whatever sConn holds.
+                    // Failures are reported to the worker and return false; Query then lets Fill
+                    // try the connection again, updateQuery and insertQuery skip their command.
                     MessageBox.Show("CHYBA: Nepodařilo se připojit k databázi. Zkontrolujte připojení k síti! - " + x.Message);
                     return false;
                 }
@@ -459,7 +459,7 @@ namespace VyrobniProcesy
         /// </summary>
         public static System.Data.DataTable Query(string query, System.Data.SqlClient.SqlParameter[] parameters)
         {
-            if (sConn == null || sConn.State == System.Data.ConnectionState.Closed)
+            if (sConn == null || sConn.State != System.Data.ConnectionState.Open)
             {
                 Connect();
             }
@@ -494,9 +494,9 @@ namespace VyrobniProcesy
 
         public static void updateQuery(string query)
         {
-            if (sConn == null || sConn.State == System.Data.ConnectionState.Closed)
+            if ((sConn == null || sConn.State != System.Data.ConnectionState.Open) && !Connect())
             {
-                Connect();
+                return;
             }
 
             try
@@ -521,9 +521,9 @@ namespace VyrobniProcesy
        
         public static void insertQuery(string query)
         {
-            if (sConn == null || sConn.State == System.Data.ConnectionState.Closed)
+            if ((sConn == null || sConn.State != System.Data.ConnectionState.Open) && !Connect())
             {
-                Connect();
+                return;
             }
 
             try

@@ -63,11 +63,11 @@ namespace VyrobniProcesy.Tests
             Ui.Query("INSERT INTO VTbProdProcpol (RefAg, RefVPrWorker, VPrOperationId, RefVPrResult) VALUES (1, 300, 12, 20)");
             object rows = Ui.Query("SELECT COUNT(*) FROM VTbProdProcpol").Rows[0][0];
             string info = null;
-            List<string> messages = Ui.Run(Ui.Start("302"),
-                Lookup("ZK12345001"), Ui.On("Loading", form => info = Ui.Text(form, "infoLabel")), Ui.Click("Loading", "cancelBtn"),
-                Lookup("ZK99999001"), Lookup("ZK12345002"), Ui.Click("Operace", "logoutBtn"));
+            // Back on Operace after the cancel, the idle logout counts again.
+            List<string> messages = Ui.Run(Ui.Start("302"), Lookup("ZK99999001"), Lookup("ZK12345002"),
+                Lookup("ZK12345001"), Ui.On("Loading", form => info = Ui.Text(form, "infoLabel")), Ui.Click("Loading", "cancelBtn"));
             Assert.Equal("Číslo zak: ZKPRO12345\nNázev zak: Rám stroje\nNázev operace: Svařování\nStav operace: Zahajování", info);
-            Assert.Equal(new[] { "Operace zrušena.", "Zakázku nelze načíst!", "Operace nenalezena!", LOGOUT }, messages);
+            Assert.Equal(new[] { "Zakázku nelze načíst!", "Operace nenalezena!", "Operace zrušena.", LOGOUT }, messages);
             Assert.Equal(rows, Ui.Query("SELECT COUNT(*) FROM VTbProdProcpol").Rows[0][0]);
         }
 
@@ -147,9 +147,14 @@ namespace VyrobniProcesy.Tests
             config.Server = "127.0.0.1,1";
             // The failed statement left the connection open, and an open connection is kept.
             SqlHelper.Dispose();
+            List<string> finish;
             try
             {
                 messages = Ui.Run(Ui.Start("1101"), Ui.Click("Operace", "logoutBtn"));
+                // The server goes away while the running operation is on the screen.
+                config.Server = server;
+                Running(1102);
+                finish = Ui.Run(Ui.Start("1102"), Ui.On("ProbihajiciOperace", form => config.Server = "127.0.0.1,1"), Ui.Click("ProbihajiciOperace", "endBtn"));
             }
             finally
             {
@@ -157,6 +162,9 @@ namespace VyrobniProcesy.Tests
             }
             Assert.StartsWith("CHYBA: Nepodařilo se připojit k databázi.", messages[0]);
             Assert.Equal(LOGOUT, messages.Last());
+            Assert.StartsWith("CHYBA: Nepodařilo se připojit k databázi.", finish[0]);
+            Assert.Equal(new[] { "Operace ukončena.\nOdhlašování..." }, finish.Skip(1));
+            Assert.Equal(1, Ui.Query("SELECT RefVPrResult FROM VTbProdProcpol WHERE RefVPrWorker = 1102").Rows[0][0]);
         }
 
         private static void Running(int worker)
