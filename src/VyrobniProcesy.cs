@@ -494,7 +494,7 @@ namespace VyrobniProcesy
 
         public static void updateQuery(string query)
         {
-            if ((sConn == null || sConn.State != System.Data.ConnectionState.Open) && !Connect())
+            if (!Connect())
             {
                 return;
             }
@@ -521,7 +521,7 @@ namespace VyrobniProcesy
        
         public static void insertQuery(string query)
         {
-            if ((sConn == null || sConn.State != System.Data.ConnectionState.Open) && !Connect())
+            if (!Connect())
             {
                 return;
             }
