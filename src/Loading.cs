@@ -133,12 +133,12 @@ namespace VyrobniProcesy
             sparams[0].Value = _opStruct.IdProcesu;
 
             // Keeps 1 if the query returns nothing.
-            int stav = 1;
+            int orderFld = 1;
             DataTable dataTableOrderFld = SqlHelper.Query("SELECT ISNULL((SELECT MAX(vOrderFld) FROM VtbProdProcpolView WHERE vRefAg=@RefAg)+1,1)", sparams);
             if (dataTableOrderFld != null && dataTableOrderFld.Rows.Count != 0)
             {
                 // The cast requires the SQL result to come back as int.
-                stav = (int)dataTableOrderFld.Rows[0][0];
+                orderFld = (int)dataTableOrderFld.Rows[0][0];
             }
             
             string VtbProdProcPolInsert = "INSERT INTO VTbProdProcpol(RefAg, RefVPrWorker, VPrOperationId, VPrOperationCode, VPrOperationName, VPrStartDate, VPrStartTime, RefVPrResult, OrderFld, VPrResultText) "+
@@ -149,10 +149,10 @@ namespace VyrobniProcesy
                 new SqlParameter("@RefAg", _opStruct.IdProcesu),
                 new SqlParameter("@Worker", (object)_user.Const ?? DBNull.Value),
                 new SqlParameter("@OperationId", _opStruct.Id),
-                new SqlParameter("@OperationCode", (object)_opStruct.Code ?? string.Empty),
-                new SqlParameter("@OperationName", (object)_opStruct.Name ?? string.Empty),
+                new SqlParameter("@OperationCode", _opStruct.Code ?? string.Empty),
+                new SqlParameter("@OperationName", _opStruct.Name ?? string.Empty),
                 new SqlParameter("@Result", 1),
-                new SqlParameter("@OrderFld", stav),
+                new SqlParameter("@OrderFld", orderFld),
                 new SqlParameter("@ResultText", convertIntToStav(1))
             };
 
