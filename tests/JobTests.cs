@@ -22,7 +22,7 @@ namespace VyrobniProcesy.Tests
         private const string LOGOUT = "Odhlašování...";
 
         [Fact]
-        public void Job1And8_StartOpensTheScreenForTheWorkerAndLogoutLeavesTheRunningRow()
+        public void StartOpensTheScreenForTheWorkerAndLogoutLeavesTheRunningRow()
         {
             string opened = null;
             Assert.Equal(new[] { LOGOUT }, Ui.Run(Ui.Start("111"), Ui.On("Operace", form => opened = form.Name), Ui.Click("Operace", "logoutBtn")));
@@ -32,13 +32,13 @@ namespace VyrobniProcesy.Tests
             string info = null;
             Assert.Equal(new[] { LOGOUT }, Ui.Run(Ui.Start("112"),
                 Ui.On("ProbihajiciOperace", form => info = Ui.Text(form, "infoLabel")), Ui.Click("ProbihajiciOperace", "logoutBtn")));
-            Assert.Equal("Číslo zak: ZKPRO12345\nNázev zak: Rám stroje\nNázev operace: Svařování\nStav operace: Probíhá", info);
+            Assert.Equal("Číslo zak: ZKPRO99999\nNázev zak: Kryt\nNázev operace: Svařování\nStav operace: Probíhá", info);
             DataRow row = Ui.Query("SELECT RefVPrResult, VPrResultText, VPrFinishDate, VPrFinishTime FROM VTbProdProcpol WHERE RefVPrWorker = 112").Rows[0];
             Assert.Equal(new object[] { 1, "Probíhá", DBNull.Value, DBNull.Value }, row.ItemArray);
         }
 
         [Fact]
-        public void Job2_KeyboardTypesTheCodeAndItsDashKeyDeletes()
+        public void KeyboardTypesTheCodeAndItsDashKeyDeletes()
         {
             string code = null;
             List<string> messages = Ui.Run(Ui.Start("201"),
@@ -50,14 +50,14 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job3_LookupWantsACodeLongerThanTheOrder()
+        public void LookupWantsACodeLongerThanTheOrder()
         {
             Assert.Equal(new[] { "Musíte zadat kód operace!", "Operace nenalezena!", LOGOUT },
                 Ui.Run(Ui.Start("301"), Lookup(""), Lookup("ZK12345"), Ui.Click("Operace", "logoutBtn")));
         }
 
         [Fact]
-        public void Job3And5_LookupOpensLoadingWithTheOrderAndCancelWritesNothing()
+        public void LookupOpensLoadingWithTheOrderAndCancelWritesNothing()
         {
             // Operation 002 is already finished on the order.
             Ui.Query("INSERT INTO VTbProdProcpol (RefAg, RefVPrWorker, VPrOperationId, RefVPrResult) VALUES (1, 300, 12, 20)");
@@ -72,7 +72,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job4_ZahajitAndTheCountdownRecordTheStartOnePastTheOrdersMaximum()
+        public void ZahajitAndTheCountdownRecordTheStartOnePastTheOrdersMaximum()
         {
             int next = (int)Ui.Query("SELECT ISNULL(MAX(OrderFld), 0) + 1 FROM VTbProdProcpol WHERE RefAg = 1").Rows[0][0];
             List<string> messages = Ui.Run(Ui.Start("401"), Lookup("ZK12345001"), Ui.Click("Loading", "runBtn"));
@@ -85,7 +85,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job6_OperaceLogsOutAfterFifteenIdleSeconds()
+        public void OperaceLogsOutAfterFifteenIdleSeconds()
         {
             Stopwatch watch = Stopwatch.StartNew();
             Assert.Equal(new[] { LOGOUT }, Ui.Run(Ui.Start("601")));
@@ -93,7 +93,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job7_ResultButtonAndCountdownFinishTheRunningOperation()
+        public void ResultButtonAndCountdownFinishTheRunningOperation()
         {
             Running(701);
             Running(702);
@@ -107,7 +107,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job9_ScannedCodeIsLookedUpOnOperace()
+        public void ScannedCodeIsLookedUpOnOperace()
         {
             string info = null;
             List<string> messages = Ui.Run(Ui.Start("901"), Ui.On("Operace", Scan),
@@ -117,7 +117,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job10_ClockShowsTheTimeAndFollowsTheMinute()
+        public void ClockShowsTheTimeAndFollowsTheMinute()
         {
             // Starts late in a minute, so that the minute changes before Operace's idle logout.
             while (DateTime.Now.Second < 50 || DateTime.Now.Second > 55)
@@ -136,7 +136,7 @@ namespace VyrobniProcesy.Tests
         }
 
         [Fact]
-        public void Job11_UnreachableServerAndFailingStatementShowTheError()
+        public void UnreachableServerAndFailingStatementShowTheError()
         {
             List<string> messages = Ui.Run(() => SqlHelper.Query("SELECT * FROM NoSuchTable", new SqlParameter[0]));
             Assert.StartsWith("CHYBA:", Assert.Single(messages));
@@ -167,10 +167,14 @@ namespace VyrobniProcesy.Tests
             Assert.Equal(1, Ui.Query("SELECT RefVPrResult FROM VTbProdProcpol WHERE RefVPrWorker = 1102").Rows[0][0]);
         }
 
+        /// <summary>
+        /// A running row on order ZK99999, which no lookup loads, so finishing it leaves the lookups of the
+        /// other tests as they were.
+        /// </summary>
         private static void Running(int worker)
         {
             Ui.Query("INSERT INTO VTbProdProcpol (RefAg, RefVPrWorker, VPrOperationId, VPrOperationCode, VPrOperationName, RefVPrResult, OrderFld, VPrResultText) "
-                + "VALUES (1, @p0, 11, 'SVAR', 'Svařování', 1, 1, 'Probíhá')", worker);
+                + "VALUES (2, @p0, 11, 'SVAR', 'Svařování', 1, 1, 'Probíhá')", worker);
         }
 
         private static Func<Action> Lookup(string code)
